@@ -1,0 +1,11 @@
+using EVBERO.Runtime.Player;
+using UnityEngine;
+
+namespace EVBERO.Runtime.AI {
+    /// <summary>
+    /// No members yet.
+    /// </summary>
+    public class State {
+        
+    }
+}
