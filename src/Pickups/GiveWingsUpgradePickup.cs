@@ -1,5 +1,4 @@
 using EVBERO.Runtime.Items.Active;
-using EVBERO.Runtime.Items.Active.Bomb;
 using EVBERO.Runtime.Player;
 using EVBERO.Runtime.Player.Upgradings;
 using UnityEngine;
