@@ -17,4 +17,13 @@ public static class Play
 
     public static T Find<T>(string name) where T : Component =>
         EngineHost.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);
+
+    /// <summary>The component of the named object in the hierarchy under the given one.</summary>
+    public static T GetComponentInChildrenNamed<T>(this Component root, string name) where T : Component
+    {
+        if (root.gameObject.name == name)
+            return root.GetComponent<T>();
+        return Enumerable.Range(0, root.transform.childCount)
+            .Select(i => root.transform.GetChild(i).GetComponentInChildrenNamed<T>(name)).FirstOrDefault(c => c != null);
+    }
 }
