@@ -166,7 +166,8 @@ namespace UnityEngine
             var gameObjects = targets.OfType<GameObject>().SelectMany(Tree).Where(g => !g.destroyed).Distinct().ToList();
             var components = gameObjects.SelectMany(g => g.components).Concat(targets.OfType<Component>())
                 .Where(c => !c.destroyed).Distinct().ToList();
-            foreach (Component component in components)
+            // Latest made first, so the scripts made after an object (the player after the camera) still find it.
+            foreach (Component component in Enumerable.Reverse(components))
             {
                 component.dying = true;
                 Refresh(component);
