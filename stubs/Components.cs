@@ -157,8 +157,6 @@ namespace UnityEngine
 
     public enum RuntimeInitializeLoadType
     {
-        AfterSceneLoad,
-        BeforeSceneLoad,
         AfterAssembliesLoaded
     }
 

@@ -74,7 +74,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public struct LayerMask
@@ -147,7 +146,7 @@ namespace UnityEngine
                     if (distance < 1e-4f)
                     {
                         maxDistance = travelled;
-                        hitInfo = new RaycastHit { point = origin + direction * travelled, collider = collider, distance = travelled };
+                        hitInfo = new RaycastHit { point = origin + direction * travelled, collider = collider };
                         break;
                     }
                     travelled += distance;
