@@ -27,8 +27,8 @@ public class CombatTests
     [Fact]
     public void SwordAttack1HurtsAnEnemyOncePerSwingAttack2OnEachEntryAndStopsSteering()
     {
-        Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0");
         Random.InitState(1);
+        Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0");
         ActiveItem sword = Player.ItemsInventory.ActiveItems.Single();
         Transform enemy = Enemy.transform;
         var damage = new List<float>();
@@ -61,8 +61,8 @@ public class CombatTests
     [Fact]
     public void EnemyChasesDashesHitsOncePerDelayAndIsDestroyedAtZeroHp()
     {
-        Play.Start("click Start", "wait 3");
         Random.InitState(2);
+        Play.Start("click Start", "wait 3");
         EnemyPonyAI enemy = Enemy;
         var hits = new List<float>();
         Player.Damageable.ReceivedDamage += _ => hits.Add(Time.time);
@@ -88,6 +88,7 @@ public class CombatTests
     [Fact]
     public void PlayerDeathReloadsTheLevelAndHud()
     {
+        Random.InitState(3);
         Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0");
         PlayerController first = Player;
         WaitUntil(() => first == null);

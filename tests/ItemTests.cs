@@ -81,8 +81,8 @@ public class ItemTests
     [Fact]
     public void ShotgunFiresPelletsThatHurtTheEnemyThenReloadsOnAnEmptyClip()
     {
-        Play.Start("click Start", "wait 3", "<Keyboard>/a 1", "wait 25", "<Keyboard>/a 0");
         UnityEngine.Random.InitState(1);
+        Play.Start("click Start", "wait 3", "<Keyboard>/a 1", "wait 25", "<Keyboard>/a 0");
         Transform enemy = Object.FindObjectOfType<EnemyPonyAI>().transform;
         while (Vector3.Distance(enemy.position, Player.transform.position) > 9f)
             Play.Type("wait 5");
