@@ -27,9 +27,11 @@ public class StartTests
     [Fact]
     public void SiteOpensItsUrl()
     {
+        TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         Play.Start("click Site");
+        Console.SetOut(console);
         Assert.Contains(Scenes.SiteUrl, output.ToString());
     }
 
