@@ -24,6 +24,7 @@ namespace UnityEngine
         private static readonly List<Object> destroyQueue = new();
         private static readonly List<(int index, bool additive)> loadQueue = new();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new();
+        private static readonly Dictionary<Type, int> orders = new();
         private static int? _building;
         private static int _activeScene;
 
@@ -86,8 +87,13 @@ namespace UnityEngine
 
         private static List<MonoBehaviour> Behaviours() => Live<MonoBehaviour>().OrderBy(Order).ToList();
 
-        private static int Order(Component component) =>
-            component.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+        private static int Order(Component component)
+        {
+            Type type = component.GetType();
+            if (!orders.TryGetValue(type, out int order))
+                orders[type] = order = type.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            return order;
+        }
 
         private static void SendAll(string message)
         {
