@@ -101,6 +101,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> colliders = Colliders();
+            var shapes = colliders.Select(c => c.Shape()).ToList();
             var contacts = new HashSet<(int, int)>();
             var entries = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -110,8 +111,8 @@ namespace UnityEngine
                     Collider a = colliders[i], b = colliders[j];
                     if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject)
                         continue;
-                    var (aMin, aMax, aRadius) = a.Shape();
-                    var (bMin, bMax, bRadius) = b.Shape();
+                    var (aMin, aMax, aRadius) = shapes[i];
+                    var (bMin, bMax, bRadius) = shapes[j];
                     if (Vector3.Max(Vector3.zero, Vector3.Max(aMin - bMax, bMin - aMax)).magnitude >= aRadius + bRadius)
                         continue;
                     var key = (System.Math.Min(a.id, b.id), System.Math.Max(a.id, b.id));
