@@ -112,7 +112,7 @@ public static class Scenes
         animator.clips["Attack2/Play"] = Clip(0.1f, "A_StartAttack2", 0.5f, "A_EndAttack2");
         var swordAnimator = model.Add<SwordAnimator>("Attack1Duration", 0.5f, "Attack2Duration", 0.6f,
             "_percitionForChangeAngle", 10f, "_attack1PrepareDuration", 0.1f);
-        model.Add<HoldingItemMagicEffect>("_tweenedTarget", model.transform, "_speed", 2f, "_rotationSpeed", 0.5f,
+        sword.Add<HoldingItemMagicEffect>("_tweenedTarget", model.transform, "_speed", 2f, "_rotationSpeed", 0.5f,
             "_yPower", 0.1f, "_rotationPower", 10f);
         var attack1 = Trigger("Attack1Trigger", default, 1f, model).AddComponent<EVBERO.Runtime.Stats.Trigger>();
         var attack2 = Trigger("Attack2Trigger", default, 1.2f, model).AddComponent<EVBERO.Runtime.Stats.Trigger>();

@@ -27,7 +27,10 @@ namespace EVBERO.Runtime
 
         private void OnDisable()
         {
-            Camera.main.GetComponent<CinemachineBrain>().enabled = false;
+            if (Camera.main != null)
+            {
+                Camera.main.GetComponent<CinemachineBrain>().enabled = false;
+            }
         }
     }
 }

@@ -97,6 +97,12 @@ namespace UnityEngine.InputSystem
             enabled = true;
         }
 
+        public void Disable()
+        {
+            InputSystem.enabledActions.Remove(this);
+            enabled = false;
+        }
+
         /// <summary>The value of the binding last used, through its processors.</summary>
         public TValue ReadValue<TValue>() where TValue : struct
         {

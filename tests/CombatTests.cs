@@ -64,17 +64,24 @@ public class CombatTests
         Random.InitState(2);
         Play.Start("click Start", "wait 3");
         EnemyPonyAI enemy = Enemy;
+        enemy.DashChance = 1f;
         var hits = new List<float>();
         Player.Damageable.ReceivedDamage += _ => hits.Add(Time.time);
         float distance = Vector3.Distance(enemy.transform.position, Player.transform.position);
-        bool dashed = false;
-        for (int frame = 0; frame < 600; frame++)
+        var dashStarts = new List<float>();
+        for (int frame = 0, dashing = 0; frame < 600; frame++)
         {
             Play.Type("wait 1");
-            dashed |= enemy.GetComponent<NavMeshAgent>().speed == enemy.DashSpeed;
+            if (enemy.GetComponent<NavMeshAgent>().speed == enemy.DashSpeed && dashing++ == 0)
+                dashStarts.Add(Time.time);
+            else if (enemy.GetComponent<NavMeshAgent>().speed != enemy.DashSpeed)
+                dashing = 0;
         }
 
-        Assert.True(dashed);
+        // The next dash waits out the dash itself and then the whole gap.
+        Assert.True(dashStarts.Count > 1);
+        Assert.All(dashStarts.Zip(dashStarts.Skip(1), (a, b) => b - a),
+            gap => Assert.True(gap >= enemy.DashDuration + enemy.DurationBetweenDashes - 0.001f));
         Assert.True(Vector3.Distance(enemy.transform.position, Player.transform.position) < distance - 10f);
         Assert.True(hits.Count > 1);
         Assert.All(hits.Zip(hits.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= enemy.DamageDelay));
@@ -91,8 +98,14 @@ public class CombatTests
         Random.InitState(3);
         Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0");
         PlayerController first = Player;
+        int groupChangesOfTheFirst = 0;
+        first.InputController.ItemFeedFeedSelector.GroupChanged += _ => groupChangesOfTheFirst++;
         WaitUntil(() => first == null);
-        Play.Type("wait 2");
+        Play.Type("wait 2", "<Keyboard>/e");
+
+        // The destroyed player's inputs and the destroyed HUD are gone.
+        Assert.Equal(0, groupChangesOfTheFirst);
+        Assert.All(UIBehaviour.Behaviours, ui => Assert.True(ui != null));
 
         Assert.NotNull(Player.InputController);
         Assert.Equal(100f, Player.Damageable.ActualHp);

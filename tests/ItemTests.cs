@@ -58,6 +58,18 @@ public class ItemTests
     }
 
     [Fact]
+    public void AimedAcrossThePlayerTheSwordTurnsAsideAtOnce()
+    {
+        Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0", "<Gamepad>/rightStick 0 1", "wait 40");
+        Transform sword = Holder.ActiveItems.Single().transform;
+
+        Play.Type("<Gamepad>/rightStick 0 -1", "wait 2");
+        Assert.True(sword.position.x - Player.transform.position.x > 0.1f);
+        Play.Type("wait 40");
+        Assert.True(Vector3.Distance(Player.transform.position + new Vector3(0, 0, -2), sword.position) < 0.05f);
+    }
+
+    [Fact]
     public void ItemButtonsActOnTheSlotsOfTheGroupAndTheGroupsWrap()
     {
         PickFourSwords();
@@ -70,12 +82,13 @@ public class ItemTests
         Assert.False(swords[2].IsDelayed);
 
         ItemGroupFeedSelector selector = Player.InputController.ItemFeedFeedSelector;
-        Play.Type("<Keyboard>/e", "<Keyboard>/e", "<Keyboard>/e");
-        Assert.Equal(4, selector.Group.Index);
+        // Eight slots: the last group of two starts at slot 6, and both ways wrap past it.
+        Play.Type("<Keyboard>/e", "<Keyboard>/e");
+        Assert.Equal(3, selector.Group.Index);
         Play.Type("<Keyboard>/e");
         Assert.Equal(0, selector.Group.Index);
         Play.Type("<Gamepad>/dpad/left");
-        Assert.Equal(new ItemGroup { Size = 4, Index = 2 }, selector.Group);
+        Assert.Equal(new ItemGroup { Size = 4, Index = 1 }, selector.Group);
     }
 
     [Fact]

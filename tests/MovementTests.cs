@@ -29,7 +29,7 @@ public class MovementTests
         Play.Start("click Start", "wait 3", "<Keyboard>/space", "wait 10");
         Assert.True(Position.y > 1.3f);
 
-        Play.Type("<Keyboard>/space", "wait 30");
+        Play.Type("<Keyboard>/space", "wait 40");
         float beforeThirdPress = Position.y;
         Play.Type("<Keyboard>/space", "wait 2");
         Assert.True(Position.y < beforeThirdPress);

@@ -25,6 +25,20 @@ public class StartTests
     }
 
     [Fact]
+    public void DestroyingAnotherPlayerKeepsTheLocalOne()
+    {
+        Play.Start("click Start", "wait 2");
+        PlayerController local = PlayersManager.LocalPlayerController;
+        var prefab = new GameObject("OtherPlayer");
+        prefab.AddComponent<PlayerController>().enabled = false;
+        GameObject other = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+
+        UnityEngine.Object.Destroy(other);
+        Play.Type("wait 1");
+        Assert.Same(local, PlayersManager.LocalPlayerController);
+    }
+
+    [Fact]
     public void SiteOpensItsUrl()
     {
         TextWriter console = Console.Out;

@@ -28,7 +28,7 @@ namespace EVBERO.Runtime.AI {
 
         /// <summary>
         /// Timers count down and are clamped, so they never go negative or past their configured
-        /// length.
+        /// length; the dash delay's length is the dash plus the gap between dashes.
         /// </summary>
         public void Update() {
             _damageTimer -= Time.deltaTime;
@@ -38,7 +38,7 @@ namespace EVBERO.Runtime.AI {
             _dashTimer = Mathf.Clamp(_dashTimer, 0.0f, DashDuration);
 
             _dashDelayTimer -= Time.deltaTime;
-            _dashDelayTimer = Mathf.Clamp(_dashDelayTimer, 0.0f, DurationBetweenDashes);
+            _dashDelayTimer = Mathf.Clamp(_dashDelayTimer, 0.0f, DurationBetweenDashes + DashDuration);
 
             // Throws when no local player is registered, since the nearest position is
             // null-dereferenced.

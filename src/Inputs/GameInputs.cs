@@ -28,16 +28,26 @@ namespace EVBERO.Runtime.Inputs
         public PlayerActions Player { get; } = new PlayerActions();
         public FigntingActions Fignting { get; } = new FigntingActions();
 
+        private InputAction[] Actions => new[]
+        {
+            Player.Movement, Player.Looking, Player.Jumping, Player.Dashing, Player.Wings,
+            Fignting.Shot1, Fignting.Shot2, Fignting.Shot3, Fignting.Shot4,
+            Fignting.NextItemGroup, Fignting.PreviewItemGroup
+        };
+
         public void Enable()
         {
-            foreach (InputAction action in new[]
-                     {
-                         Player.Movement, Player.Looking, Player.Jumping, Player.Dashing, Player.Wings,
-                         Fignting.Shot1, Fignting.Shot2, Fignting.Shot3, Fignting.Shot4,
-                         Fignting.NextItemGroup, Fignting.PreviewItemGroup
-                     })
+            foreach (InputAction action in Actions)
             {
                 action.Enable();
+            }
+        }
+
+        public void Disable()
+        {
+            foreach (InputAction action in Actions)
+            {
+                action.Disable();
             }
         }
 

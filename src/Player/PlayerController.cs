@@ -74,11 +74,14 @@ namespace EVBERO.Runtime.Player {
         
 
         /// <summary>
-        /// Clears the shared reference on every destroy, including non-local players, so it can
-        /// leave no local player registered.
+        /// Clears the shared reference only when this is the registered local player, and stops
+        /// this player's inputs.
         /// </summary>
         private void OnDestroy() {
-            PlayersManager.LocalPlayerController = null;
+            if (PlayersManager.LocalPlayerController == this) {
+                PlayersManager.LocalPlayerController = null;
+            }
+            InputController?.Disable();
         }
 
         /// <summary>

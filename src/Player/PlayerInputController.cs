@@ -27,8 +27,8 @@ namespace EVBERO.Runtime.Player {
         }
         
         /// <summary>
-        /// Unsubscribes only at garbage collection; _inputs is never disabled here, so handlers can
-        /// still fire after the owner is gone.
+        /// Unsubscribes at garbage collection; Disable stops the inputs as soon as the owner is
+        /// destroyed, so no handler fires after the owner is gone.
         /// </summary>
         ~PlayerInputController() {
             _inputs.Player.Jumping.performed -= OnJumpButtonPressed;
@@ -37,6 +37,10 @@ namespace EVBERO.Runtime.Player {
         }
 
         public ItemGroupFeedSelector ItemFeedFeedSelector { get; set; }
+
+        public void Disable() {
+            _inputs.Disable();
+        }
 
         /// <summary>
         /// Passes input on every frame; physics reads the last stored movement direction on its own

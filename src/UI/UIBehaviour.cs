@@ -34,7 +34,7 @@ namespace EVBERO.Runtime.UI
 
         protected abstract void OnUIInitialize();
 
-        private void OnDestroy()
+        protected virtual void OnDestroy()
         {
             Behaviours.Remove(this);
         }

@@ -22,11 +22,12 @@ namespace EVBERO.Runtime.UI
         }
 
         /// <summary>
-        /// This hides UIBehaviour's private OnDestroy, so this popup is not removed from
+        /// Overrides UIBehaviour's OnDestroy and calls it, so this popup is also removed from
         /// UIBehaviour.Behaviours.
         /// </summary>
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             UpgradeBuilding.SetVisibilityStateForPlayer -= UpgradeBuildingOnSetVisibilityStateForPlayer;
         }
 

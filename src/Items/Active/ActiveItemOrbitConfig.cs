@@ -40,8 +40,8 @@ namespace EVBERO.Runtime.Items.Active
             }
 
             // If _offsetSettings is empty or every set is empty, maxItemCountSettingIndex stays
-            // -1, so this branch must not be reached with those settings.
-            if (count > maxItemCount)
+            // -1, and all defaults are used.
+            if (count > maxItemCount && maxItemCountSettingIndex >= 0)
             {
                 foreach (ItemMovementOffset itemMovementOffset in _offsetSettings[maxItemCountSettingIndex].Offsets)
                 {

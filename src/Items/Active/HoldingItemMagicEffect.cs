@@ -43,9 +43,9 @@ namespace EVBERO.Runtime.Items.Active
             // Bobs vertically by a sine wave of amplitude _yPower. MoveTowards caps each step at
             // _speed * deltaTime, which smooths the motion.
             Vector3 targetPosition = new Vector3(0, Mathf.Sin(Progress * _speed) * _yPower, 0) + _startLocalPosition;
-            transform.localPosition = 
-                Vector3.MoveTowards(transform.localPosition, targetPosition, _speed * Time.deltaTime);
-            transform.localRotation = Quaternion.Lerp(_targetLocalRotationMin, 
+            _tweenedTarget.localPosition = 
+                Vector3.MoveTowards(_tweenedTarget.localPosition, targetPosition, _speed * Time.deltaTime);
+            _tweenedTarget.localRotation = Quaternion.Lerp(_targetLocalRotationMin, 
                 _targetLocalRotationMax, Mathf.PingPong(Progress * _rotationSpeed, 1f));
         }
     }

@@ -103,9 +103,9 @@ namespace EVBERO.Runtime.Items.Active
             // GroupChanged.
             ItemGroup group = Group;
             group.Index++;
-            // Wraps to 0 only once the group's first slot is past Count. With 9 slots and Size 2,
-            // Index 4 (start 8) is kept and Index 5 (start 10) wraps.
-            if (group.Size * group.Index > _itemsHolder.ItemsSlots.Count)
+            // Wraps to 0 once the group's first slot is not below Count. With 9 slots and Size 2,
+            // Index 4 (start 8) is kept and Index 5 (start 10) wraps; with 8 slots Index 4 wraps.
+            if (group.Size * group.Index >= _itemsHolder.ItemsSlots.Count)
             {
                 group.Index = 0;
             }
@@ -119,9 +119,9 @@ namespace EVBERO.Runtime.Items.Active
             group.Index--;
             if (group.Index < 0)
             {
-                // Wrapping backwards jumps to Count / Size. With 9 slots and Size 2 that is group
-                // 4, which starts at slot 8.
-                group.Index = _itemsHolder.ItemsSlots.Count / group.Size;
+                // Wrapping backwards jumps to the group of the last slot. With 9 slots and Size 2
+                // that is group 4, which starts at slot 8; with 8 slots it is group 3.
+                group.Index = (_itemsHolder.ItemsSlots.Count - 1) / group.Size;
             }
 
             Group = group;

@@ -101,7 +101,7 @@ namespace EVBERO.Runtime.Items.Active
 
         public Vector3 LocalPositionRelative => OwnerTransform == null
             ? default
-            : new Vector3(transform.position.x, 0, transform.position.z) - OwnerTransform.position;
+            : new Vector3(transform.position.x - OwnerTransform.position.x, 0, transform.position.z - OwnerTransform.position.z);
 
         internal void Initialize(ItemsHolder holder)
         {
@@ -233,10 +233,10 @@ namespace EVBERO.Runtime.Items.Active
 
             var targetPosition = MoveToMouseAtLine(swordMovementDirection);
             var swordMovementLine = (targetPosition - swordPosition).normalized;
-            // The unit vector toward the owner is projected, not the full offset. So pointsCross
-            // sits at most 1 unit from the sword.
+            // The full offset toward the owner is projected, so pointsCross is the point of the
+            // movement line nearest the owner.
             var ownerOnSwordsOneDirCoordinat =
-                Vector3.Project((ownerPosition - swordPosition).normalized, swordMovementLine);
+                Vector3.Project(ownerPosition - swordPosition, swordMovementLine);
             var pointsCross = swordPosition + ownerOnSwordsOneDirCoordinat;
             var differenceBetweenCrossPointAndOwner = (ownerPosition - pointsCross);
             return differenceBetweenCrossPointAndOwner.magnitude < _minimumDistanceToOwner;

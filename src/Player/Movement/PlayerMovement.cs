@@ -145,8 +145,8 @@ namespace EVBERO.Runtime.Player.Movement {
                 return;
             }
 
-            // Launch speed sqrt(h*|g|); with h 2 and g -9.81 that gives about 4.43.
-            _playerGravityVelocity = Mathf.Sqrt(Mathf.Abs(jumpHeight * Physics.gravity.y));
+            // Launch speed sqrt(2*h*|g|) reaches height h; with h 2 and g -9.81 that gives about 6.26.
+            _playerGravityVelocity = Mathf.Sqrt(Mathf.Abs(2 * jumpHeight * Physics.gravity.y));
             _jumpCountInRow++;
         }
 
