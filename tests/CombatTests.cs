@@ -69,13 +69,14 @@ public class CombatTests
         Player.Damageable.ReceivedDamage += _ => hits.Add(Time.time);
         float distance = Vector3.Distance(enemy.transform.position, Player.transform.position);
         var dashStarts = new List<float>();
-        for (int frame = 0, dashing = 0; frame < 600; frame++)
+        bool wasDashing = false;
+        for (int frame = 0; frame < 600; frame++)
         {
             Play.Type("wait 1");
-            if (enemy.GetComponent<NavMeshAgent>().speed == enemy.DashSpeed && dashing++ == 0)
+            bool dashing = enemy.GetComponent<NavMeshAgent>().speed == enemy.DashSpeed;
+            if (dashing && !wasDashing)
                 dashStarts.Add(Time.time);
-            else if (enemy.GetComponent<NavMeshAgent>().speed != enemy.DashSpeed)
-                dashing = 0;
+            wasDashing = dashing;
         }
 
         // The next dash waits out the dash itself and then the whole gap.
