@@ -14,9 +14,9 @@ namespace UnityEngine
 
         internal abstract (Vector3 min, Vector3 max, float radius) Shape();
 
-        internal float Distance(Vector3 point)
+        internal static float Distance((Vector3 min, Vector3 max, float radius) shape, Vector3 point)
         {
-            var (min, max, radius) = Shape();
+            var (min, max, radius) = shape;
             return (Vector3.Max(min, Vector3.Min(max, point)) - point).magnitude - radius;
         }
     }
@@ -138,12 +138,15 @@ namespace UnityEngine
             direction = direction.normalized;
             foreach (Collider collider in Colliders())
             {
-                if ((layerMask & (1 << collider.gameObject.layer)) == 0 || collider.Distance(origin) <= 0f)
+                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
+                var shape = collider.Shape();
+                if (Collider.Distance(shape, origin) <= 0f)
                     continue;
                 float travelled = 0f;
                 for (int step = 0; step < 100 && travelled <= maxDistance; step++)
                 {
-                    float distance = collider.Distance(origin + direction * travelled);
+                    float distance = Collider.Distance(shape, origin + direction * travelled);
                     if (distance < 1e-4f)
                     {
                         maxDistance = travelled;
