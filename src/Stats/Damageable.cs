@@ -64,7 +64,7 @@ namespace EVBERO.Runtime.Stats
         public void DealDamage(HurtCollider hurtCollider, float rawDamage)
         {
             int indexOfCollider = 
-                Array.FindIndex(Colliders, xCollider => xCollider.Collider == hurtCollider);
+                Array.FindIndex(Colliders, colliderSettings => colliderSettings.Collider == hurtCollider);
 
             if (indexOfCollider == -1)
                 throw new ArgumentException("hurtCollider");

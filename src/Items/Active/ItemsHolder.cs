@@ -152,7 +152,7 @@ namespace EVBERO.Runtime.Items.Active
             item.Initialize(this, config);
 
             // Only owner slots carry CurrentItem, so each item appears once in the rebuild.
-            _positionBuilder.Rebuild(ItemsSlots.Where(z => z.CurrentItem != null).Select(@as => @as.CurrentItem)
+            _positionBuilder.Rebuild(ItemsSlots.Where(slot => slot.CurrentItem != null).Select(slot => slot.CurrentItem)
                 .ToArray());
             ActiveItems.Add(item);
             ItemAdded?.Invoke(item);
