@@ -34,9 +34,9 @@ namespace EVBERO.Runtime.Items.Active
         {
             for (int i = 0; i < _rayCastHitsCache.Length; i++)
             {
-                Vector3 hitPoint = GetRayOrigin();
+                Vector3 rayOrigin = GetRayOrigin();
                 Vector3 rayDirection = GetRayDirection(i, _rayCastCount);
-                bool hasHit = Physics.Raycast(hitPoint, rayDirection, out RaycastHit hit,
+                bool hasHit = Physics.Raycast(rayOrigin, rayDirection, out RaycastHit hit,
                     _raysCastLenght, _rayLayerMask);
                 _rayCastHitsCache[i] = hasHit ? hit.point : null;
             }
