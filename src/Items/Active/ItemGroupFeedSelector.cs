@@ -20,7 +20,7 @@ namespace EVBERO.Runtime.Items.Active
         private readonly Action<InputAction.CallbackContext> _pressButton3Callback;
         private readonly Action<InputAction.CallbackContext> _pressButton4Callback;
         private readonly Action<InputAction.CallbackContext> _moveNextGroupCallback;
-        private readonly Action<InputAction.CallbackContext> _movePreviewGroupCallback;
+        private readonly Action<InputAction.CallbackContext> _movePreviousGroupCallback;
         private readonly GameInputs _inputMap;
         private PlayerInput _playerInput;
         private ItemsHolder _itemsHolder;
@@ -40,7 +40,7 @@ namespace EVBERO.Runtime.Items.Active
             _pressButton3Callback = _ => { OnPressButton(2); };
             _pressButton4Callback = _ => { OnPressButton(3); };
             _moveNextGroupCallback = _ => { MoveNextGroup(); };
-            _movePreviewGroupCallback = _ => { MovePreviewGroup(); };
+            _movePreviousGroupCallback = _ => { MovePreviousGroup(); };
 
             inputMap.Fignting.Shot1.performed += _pressButton1Callback;
             inputMap.Fignting.Shot2.performed += _pressButton2Callback;
@@ -48,7 +48,7 @@ namespace EVBERO.Runtime.Items.Active
             inputMap.Fignting.Shot4.performed += _pressButton4Callback;
 
             inputMap.Fignting.NextItemGroup.performed += _moveNextGroupCallback;
-            inputMap.Fignting.PreviewItemGroup.performed += _movePreviewGroupCallback;
+            inputMap.Fignting.PreviewItemGroup.performed += _movePreviousGroupCallback;
 
             playerInput.onControlsChanged += PlayerInputOnonControlsChanged;
             // Called once by hand so that Group gets a size before the first button press. If the
@@ -70,7 +70,7 @@ namespace EVBERO.Runtime.Items.Active
 
 
             _inputMap.Fignting.NextItemGroup.performed -= _moveNextGroupCallback;
-            _inputMap.Fignting.PreviewItemGroup.performed -= _movePreviewGroupCallback;
+            _inputMap.Fignting.PreviewItemGroup.performed -= _movePreviousGroupCallback;
 
             _playerInput.onControlsChanged -= PlayerInputOnonControlsChanged;
             Debug.Log("kill");
@@ -113,7 +113,7 @@ namespace EVBERO.Runtime.Items.Active
             Group = group;
         }
 
-        private void MovePreviewGroup()
+        private void MovePreviousGroup()
         {
             ItemGroup group = Group;
             group.Index--;

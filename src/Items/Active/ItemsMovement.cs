@@ -50,7 +50,7 @@ namespace EVBERO.Runtime.Items.Active
         private Vector3 _swordVelocity;
         private Vector3 _movementTargetPosition;
 
-        private Vector3 _previewFrameOwnerPosition;
+        private Vector3 _previousFrameOwnerPosition;
         private float _inputDistanceFromCenter01;
         private float _movementAngle;
         private float _limitDistance;
@@ -108,7 +108,7 @@ namespace EVBERO.Runtime.Items.Active
             _holder = holder;
             // Seeds the previous owner position so the first FollowOwner delta is zero instead of
             // a jump from the origin.
-            _previewFrameOwnerPosition = OwnerTransform.position;
+            _previousFrameOwnerPosition = OwnerTransform.position;
             // Default facing direction until any nonzero input arrives.
             _lastRealNotZeroMouseDirection = Vector2.up;
         }
@@ -211,10 +211,10 @@ namespace EVBERO.Runtime.Items.Active
         private void FollowOwner()
         {
             var actualPosition = OwnerTransform.position;
-            var delta = actualPosition - _previewFrameOwnerPosition;
+            var delta = actualPosition - _previousFrameOwnerPosition;
             transform.position += delta;
 
-            _previewFrameOwnerPosition = actualPosition;
+            _previousFrameOwnerPosition = actualPosition;
         }
 
         private bool IsSwordTooNearToOwner()
