@@ -100,7 +100,7 @@ public class CombatTests
         Play.Start("click Start", "wait 3", "<Keyboard>/w 1", "wait 25", "<Keyboard>/w 0");
         PlayerController first = Player;
         int groupChangesOfTheFirst = 0;
-        first.InputController.ItemFeedFeedSelector.GroupChanged += _ => groupChangesOfTheFirst++;
+        first.InputController.ItemFeedSelector.GroupChanged += _ => groupChangesOfTheFirst++;
         WaitUntil(() => first == null);
         Play.Type("wait 2", "<Keyboard>/e");
 

@@ -81,7 +81,7 @@ public class ItemTests
         Assert.Equal("Attack1/Play", swords[1].GetComponentInChildrenNamed<Animator>("Model").trigger);
         Assert.False(swords[2].IsDelayed);
 
-        ItemGroupFeedSelector selector = Player.InputController.ItemFeedFeedSelector;
+        ItemGroupFeedSelector selector = Player.InputController.ItemFeedSelector;
         // Eight slots: the last group of two starts at slot 6, and both ways wrap past it.
         Play.Type("<Keyboard>/e", "<Keyboard>/e");
         Assert.Equal(3, selector.Group.Index);

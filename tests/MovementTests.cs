@@ -63,11 +63,11 @@ public class MovementTests
     {
         Play.Start("click Start", "wait 2", "<Gamepad>/buttonSouth", "wait 1");
         Assert.Equal("Console", PlayersManager.LocalPlayerController.Keymap.currentControlScheme);
-        Assert.Equal(4, PlayersManager.LocalPlayerController.InputController.ItemFeedFeedSelector.Group.Size);
+        Assert.Equal(4, PlayersManager.LocalPlayerController.InputController.ItemFeedSelector.Group.Size);
         Assert.Equal(new[] { "Pad_RT", "Pad_LT", "Pad_RB", "Pad_LB" }, Icons());
 
         Play.Type("<Mouse>/position 960 540", "wait 1");
-        Assert.Equal(2, PlayersManager.LocalPlayerController.InputController.ItemFeedFeedSelector.Group.Size);
+        Assert.Equal(2, PlayersManager.LocalPlayerController.InputController.ItemFeedSelector.Group.Size);
         Assert.Equal(new[] { "PC_Shot1", "PC_Shot2" }, Icons());
     }
 

@@ -18,7 +18,7 @@ namespace EVBERO.Runtime.Player {
 
             _inputs = new GameInputs();
             _inputs.Enable();
-            ItemFeedFeedSelector 
+            ItemFeedSelector 
                 = new ItemGroupFeedSelector(_inputs, _playerController.Keymap, _playerController.ItemsInventory);
 
             _inputs.Player.Jumping.performed += OnJumpButtonPressed;
@@ -36,7 +36,7 @@ namespace EVBERO.Runtime.Player {
             _inputs.Player.Wings.performed -= OnWingsButtonPressed;
         }
 
-        public ItemGroupFeedSelector ItemFeedFeedSelector { get; set; }
+        public ItemGroupFeedSelector ItemFeedSelector { get; set; }
 
         public void Disable() {
             _inputs.Disable();

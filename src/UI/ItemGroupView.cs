@@ -23,7 +23,7 @@ namespace EVBERO.Runtime.UI
         protected override void OnUIInitialize()
         {
             _playerController = PlayersManager.LocalPlayerController;
-            _playerController.InputController.ItemFeedFeedSelector.GroupChanged += ItemSelectorOnGroupChanged;
+            _playerController.InputController.ItemFeedSelector.GroupChanged += ItemSelectorOnGroupChanged;
 
             UpdateView();
         }
@@ -39,7 +39,7 @@ namespace EVBERO.Runtime.UI
         /// </summary>
         private void UpdateView()
         {
-            var activeGroup = _playerController.InputController.ItemFeedFeedSelector.Group;
+            var activeGroup = _playerController.InputController.ItemFeedSelector.Group;
             InputIconsConfig.Scheme iconsScheme = 
                 iconsConfig.Schemes.First(scheme => scheme.AttachedSchemeName == _playerController.Keymap.currentControlScheme);
             for (int i = 0; i < feed.Slots.Length; i++)
