@@ -98,8 +98,8 @@ namespace EVBERO.Runtime.Items.Active
                 return;
             }
 
-            ItemHolderSlot item = ItemsSlots[index];
-            ItemsSlots[index].ReferencedItem.OnButtonPressed(item.IndexInOwner);
+            ItemHolderSlot slot = ItemsSlots[index];
+            slot.ReferencedItem.OnButtonPressed(slot.IndexInOwner);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace EVBERO.Runtime.Items.Active
         private float _swordLenght;
 
         [SerializeField]
-        private ItemsMovement.LookingAtMode _lookingAtMode;
+        private LookingAtMode _lookingAtMode;
 
         [SerializeField]
         private float _absoluteMinimumLimitDistance = 0.25f;

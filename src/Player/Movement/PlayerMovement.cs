@@ -163,13 +163,11 @@ namespace EVBERO.Runtime.Player.Movement {
                 return;
             }
             
-            Vector2 lastNonZeroMovement = _movementDirection;
-
-            if (lastNonZeroMovement == Vector2.zero) {
+            if (_movementDirection == Vector2.zero) {
                 return;
             }
             
-            _horizontalDashDirection = lastNonZeroMovement;
+            _horizontalDashDirection = _movementDirection;
             _dashTimer = 0;
             _dashDelayTimer = dashDelay;
             _isDashing = true;

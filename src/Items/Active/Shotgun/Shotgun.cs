@@ -24,11 +24,11 @@ namespace EVBERO.Runtime.Items.Active.Shotgun
             
             base.OnInitialized(holder);
             
-            var pos = WeaponConfig.BulletPerShot * 2;
+            var positionsCount = WeaponConfig.BulletPerShot * 2;
             // Each pellet uses two entries, start then end, so pellet i writes indices 2i and
             // 2i+1; with 6 pellets that is 12 points.
-            _lineRendererPositions = new Vector3[WeaponConfig.BulletPerShot * 2];
-            _renderer.positionCount = pos;
+            _lineRendererPositions = new Vector3[positionsCount];
+            _renderer.positionCount = positionsCount;
         }
 
         public override void OnButtonPressed(int index)

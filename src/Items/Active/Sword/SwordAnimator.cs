@@ -77,8 +77,7 @@ namespace EVBERO.Runtime.Items.Active.Sword
             }
 
             // Counterclockwise sweeps around +Y select side 1, everything else selects side 0.
-            var newTarget = newAngle > 0 ? 1 : 0;
-            _targetMovementSide = newTarget;
+            _targetMovementSide = newAngle > 0 ? 1 : 0;
             _lastChangingAngleDistance = _movement.LocalPositionRelative;
         }
 
