@@ -18,12 +18,6 @@ public class CombatTests
     private static PlayerController Player => PlayersManager.LocalPlayerController;
     private static EnemyPonyAI Enemy => Object.FindObjectOfType<EnemyPonyAI>();
 
-    private static void WaitUntil(System.Func<bool> condition)
-    {
-        for (int frame = 0; frame < 2000 && !condition(); frame++)
-            Play.Type("wait 1");
-    }
-
     [Fact]
     public void SwordAttack1HurtsAnEnemyOncePerSwingAttack2OnEachEntryAndStopsSteering()
     {
@@ -33,10 +27,10 @@ public class CombatTests
         Transform enemy = Enemy.transform;
         var damage = new List<float>();
         enemy.GetComponent<Damageable>().ReceivedDamage += damage.Add;
-        WaitUntil(() => Vector3.Distance(enemy.position, Player.transform.position) < 5f);
+        Play.WaitUntil(() => Vector3.Distance(enemy.position, Player.transform.position) < 5f);
         Vector3 aim = (enemy.position - Player.transform.position).normalized;
         Play.Type($"<Gamepad>/rightStick {aim.x} {aim.z}");
-        WaitUntil(() => Vector3.Distance(enemy.position, sword.transform.position) < 0.9f);
+        Play.WaitUntil(() => Vector3.Distance(enemy.position, sword.transform.position) < 0.9f);
 
         // Both zones of the enemy are inside the swing: the enemy is hurt once, by its first zone.
         Play.Type("<Gamepad>/rightTrigger", "wait 10");
@@ -101,7 +95,7 @@ public class CombatTests
         PlayerController first = Player;
         int groupChangesOfTheFirst = 0;
         first.InputController.ItemFeedSelector.GroupChanged += _ => groupChangesOfTheFirst++;
-        WaitUntil(() => first == null);
+        Play.WaitUntil(() => first == null);
         Play.Type("wait 2", "<Keyboard>/e");
 
         // The destroyed player's inputs and the destroyed HUD are gone.

@@ -97,8 +97,7 @@ public class ItemTests
         UnityEngine.Random.InitState(1);
         Play.Start("click Start", "wait 3", "<Keyboard>/a 1", "wait 25", "<Keyboard>/a 0");
         Transform enemy = Object.FindObjectOfType<EnemyPonyAI>().transform;
-        while (Vector3.Distance(enemy.position, Player.transform.position) > 9f)
-            Play.Type("wait 5");
+        Play.WaitUntil(() => Vector3.Distance(enemy.position, Player.transform.position) <= 9f);
         Vector3 aim = (enemy.position - Player.transform.position).normalized;
         Play.Type($"<Gamepad>/rightStick {aim.x} {aim.z}", "wait 30");
         var damage = new System.Collections.Generic.List<float>();

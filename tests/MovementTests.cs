@@ -1,7 +1,5 @@
-using System.Linq;
 using EVBERO.Runtime.Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MovementTests
@@ -64,13 +62,10 @@ public class MovementTests
         Play.Start("click Start", "wait 2", "<Gamepad>/buttonSouth", "wait 1");
         Assert.Equal("Console", PlayersManager.LocalPlayerController.Keymap.currentControlScheme);
         Assert.Equal(4, PlayersManager.LocalPlayerController.InputController.ItemFeedSelector.Group.Size);
-        Assert.Equal(new[] { "Pad_RT", "Pad_LT", "Pad_RB", "Pad_LB" }, Icons());
+        Assert.Equal(new[] { "Pad_RT", "Pad_LT", "Pad_RB", "Pad_LB" }, Play.Icons());
 
         Play.Type("<Mouse>/position 960 540", "wait 1");
         Assert.Equal(2, PlayersManager.LocalPlayerController.InputController.ItemFeedSelector.Group.Size);
-        Assert.Equal(new[] { "PC_Shot1", "PC_Shot2" }, Icons());
+        Assert.Equal(new[] { "PC_Shot1", "PC_Shot2" }, Play.Icons());
     }
-
-    private static string[] Icons() => EngineHost.Objects.Where(g => g.name == "InputIcon" && g.activeSelf)
-        .Select(g => g.GetComponent<Image>().sprite.name).ToArray();
 }

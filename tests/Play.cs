@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,6 +15,17 @@ public static class Play
     }
 
     public static string Type(params string[] lines) => string.Concat(lines.Select(Game.Type));
+
+    /// <summary>Runs one frame at a time until the condition holds, for at most 2000 frames.</summary>
+    public static void WaitUntil(System.Func<bool> condition)
+    {
+        for (int frame = 0; frame < 2000 && !condition(); frame++)
+            Type("wait 1");
+    }
+
+    /// <summary>The sprites of the shown input icons of the HUD's item slots.</summary>
+    public static string[] Icons() => EngineHost.Objects.Where(g => g.name == "InputIcon" && g.activeSelf)
+        .Select(g => g.GetComponent<Image>().sprite.name).ToArray();
 
     public static T Find<T>(string name) where T : Component =>
         EngineHost.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);

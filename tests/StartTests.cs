@@ -19,8 +19,7 @@ public class StartTests
         Assert.Equal("100/100", Play.Find<TMP_Text>("HPText").text);
         Assert.Equal(1f, Play.Find<Image>("HPFill").fillAmount);
         Assert.Equal(9, Enumerable.Range(0, 9).Count(i => Play.Find<Image>($"Slot{i}").sprite == null));
-        var icons = EngineHost.Objects.Where(g => g.name == "InputIcon" && g.activeSelf).Select(g => g.GetComponent<Image>().sprite.name);
-        Assert.Equal(new[] { "PC_Shot1", "PC_Shot2" }, icons);
+        Assert.Equal(new[] { "PC_Shot1", "PC_Shot2" }, Play.Icons());
         Assert.Null(EngineHost.Objects.FirstOrDefault(g => g.name == "Menu"));
     }
 
